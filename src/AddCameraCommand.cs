@@ -39,9 +39,9 @@ namespace AutoDownloadFile
                 // Assumes a selection; DeleteCameraConditionEvaluator only enables this command
                 // when at least one item is selected.
                 ListViewItem listItem = cameraListView.SelectedItems[0];
-                if (listItem.Tag is TORTAVIA.NetView.Module.Entity.CameraDevice)
+                if (listItem.Tag is TORTAVIA.ZalneDex.Module.Entity.CameraDevice)
                 {
-                    TORTAVIA.NetView.Module.Entity.CameraDevice camera = listItem.Tag as TORTAVIA.NetView.Module.Entity.CameraDevice;
+                    TORTAVIA.ZalneDex.Module.Entity.CameraDevice camera = listItem.Tag as TORTAVIA.ZalneDex.Module.Entity.CameraDevice;
                     // The row is removed even when its Tag is not a camera, keeping list and
                     // selection consistent only for camera rows.
                     taskForm.SelectCameraDevices.Remove(camera);

@@ -140,9 +140,8 @@ namespace AutoDownloadFile
                 cameraNames = cameraNames + camera.Name + " ";
             }
             myitem.SubItems.Add(cameraNames);
-            // Substring(9) drops the first nine characters of each time string, so both strings
-            // must be at least nine characters long or this throws ArgumentOutOfRangeException.
-            myitem.SubItems.Add(task.VideoTimeBegin.Substring(9) + "-" + task.VideoTimeEnd.Substring(9));
+            // Shows the time of day of each time string.
+            myitem.SubItems.Add(Convert.ToDateTime(task.VideoTimeBegin).ToLongTimeString() + "-" + Convert.ToDateTime(task.VideoTimeEnd).ToLongTimeString());
             // The task is kept in Tag so a double-click can open the edit dialog for that row.
             myitem.Tag = task;
         }
@@ -247,11 +246,13 @@ namespace AutoDownloadFile
                 {
                     TreeView treeView = m_Explore.GetTreeView();
                     //编辑更新树节点名称
-                    TreeNode node = treeView.SelectedNode;
-                    // This sets the node's Name key, not its Text, so the label shown in the tree
-                    // does not change here.
-                    node.Name = task.TaskName;
-                    node.Tag = task;
+                    foreach (TreeNode node in treeView.Nodes[0].Nodes)
+                    {
+                        if (node.Tag == task)
+                        {
+                            node.Text = task.TaskName;
+                        }
+                    }
                     //编辑更新列表项
                     AutoDownloadView autoDownloadForm = DownloadViewContent.Instance.GetView();
                     autoDownloadForm.UpdateListView(task);

@@ -7,9 +7,7 @@ using ICSharpCode.Core;
 using TORTAVIA.ZalneDex.Module.Entity;
 using TORTAVIA.ZalneDex.Module.Collection;
 using TORTAVIA.ZalneDex.Utility;
-using TORTAVIA.ZalneDex.Utility.Base;
 using TORTAVIA.ZalneDex.UI.Client;
-using TORTAVIA.ZalneDex.UI.Utility;
 namespace AutoDownloadFile
 {
     public partial class CameraListForm : Form

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using TORTAVIA.NetView.Module.Entity;
+using TORTAVIA.ZalneDex.Module.Entity;
 using SearchAddIns.FileSearch;
 
 namespace AutoDownloadFile
@@ -83,8 +83,8 @@ namespace AutoDownloadFile
         #endregion
 
         /// <summary>
-        /// Created on first read, so callers never get null; entries are appended each time
-        /// LoadTasks runs over this task.
+        /// Created on first read, so callers never get null; rebuilt each time LoadTasks runs over
+        /// this task, and when the task is made or edited.
         /// </summary>
         public IList<DownloadState> DownloadStates
         {
@@ -183,6 +183,7 @@ namespace AutoDownloadFile
         Downloading,
         Downloaded,
         DownloadOutdate,
+        WaitDownloadingAll,
     }
 
     /// <summary>

@@ -5,8 +5,6 @@ using SearchAddIns.FileSearch;
 using System.Windows.Forms;
 using ICSharpCode.Core;
 using TORTAVIA.NetView.AddIn;
-using TORTAVIA.NetView.Constants;
-using TORTAVIA.NetView.Utility;
 using TORTAVIA.NetView.Module;
 using ICSharpCode.SharpDevelop.Gui;
 using System.Collections;
@@ -131,30 +129,15 @@ namespace AutoDownloadFile
         private void LoadTasks()
         {
             m_InitTasks = ManageTasks.Tasks;
-            // Builds one DownloadState per camera of each task, then marks tasks whose start time
-            // has passed as outdated.
+            // Builds the DownloadStates of each task, then marks tasks whose start time has passed
+            // as outdated.
             if(m_InitTasks.Count!=0)
             {
                 DateTime nowTime = DateTime.Now;//获得当前的时间
                 for (int i = 0; i < m_InitTasks.Count; i++)
                 {
                     LoadDownTask task = m_InitTasks[i];
-                    foreach (TORTAVIA.NetView.Module.Entity.CameraDevice camera in task.ListCameras)
-                    {
-                        DownloadState downState = new DownloadState();
-                        FileForDownLoadAndPlay fileplay = new FileForDownLoadAndPlay();
-                        fileplay.BeginTime = System.Convert.ToDateTime(task.VideoTimeBegin).ToString();
-                        fileplay.EndTime = System.Convert.ToDateTime(task.VideoTimeEnd).ToString();
-                        // File name is camera ID, then begin and end as built by TransTimeString,
-                        // with extension .zv.
-                        fileplay.FileName = camera.ID + "_" + TransTimeString(System.Convert.ToDateTime(task.VideoTimeBegin)) + "_" + TransTimeString(System.Convert.ToDateTime(task.VideoTimeEnd))+".zv";
-                        fileplay.DownLoadPath = task.DownloadPath;
-                        fileplay.IsN1Bak = false;
-                        fileplay.Camera = camera;
-                        downState.FileDetail = fileplay;
-                        downState.DownType = DownloadType.AutoDownloadType;
-                        task.DownloadStates.Add(downState);
-                    }
+                    LoadDownloadStates(task);
                     // A start time already in the past cannot be reached by the tick check, so the
                     // task is shown as outdated instead.
                     if (System.Convert.ToDateTime(task.TimeBegin) < nowTime)//如果当前时间大于开始时间的时候 将添加下载失败或者已经测试过时间到期的任务
@@ -174,10 +157,35 @@ namespace AutoDownloadFile
         }
 
         /// <summary>
+        /// Replaces the task's DownloadStates with one per camera; also used for tasks made or
+        /// edited after login.
+        /// </summary>
+        internal static void LoadDownloadStates(LoadDownTask task)
+        {
+            task.DownloadStates.Clear();
+            foreach (TORTAVIA.ZalneDex.Module.Entity.CameraDevice camera in task.ListCameras)
+            {
+                DownloadState downState = new DownloadState();
+                FileForDownLoadAndPlay fileplay = new FileForDownLoadAndPlay();
+                fileplay.BeginTime = System.Convert.ToDateTime(task.VideoTimeBegin).ToString();
+                fileplay.EndTime = System.Convert.ToDateTime(task.VideoTimeEnd).ToString();
+                // File name is camera ID, then begin and end as built by TransTimeString,
+                // with extension .zv.
+                fileplay.FileName = camera.ID + "_" + TransTimeString(System.Convert.ToDateTime(task.VideoTimeBegin)) + "_" + TransTimeString(System.Convert.ToDateTime(task.VideoTimeEnd))+".zv";
+                fileplay.DownLoadPath = task.DownloadPath;
+                fileplay.IsN1Bak = false;
+                fileplay.Camera = camera;
+                downState.FileDetail = fileplay;
+                downState.DownType = DownloadType.AutoDownloadType;
+                task.DownloadStates.Add(downState);
+            }
+        }
+
+        /// <summary>
         /// Fields are appended without zero padding, so different times can give the same text, for
         /// example 1 Nov 1:00:00 and 11 Jan 0:00:00 both give the same digits after the year.
         /// </summary>
-        private string TransTimeString(DateTime dt)
+        private static string TransTimeString(DateTime dt)
         {
             StringBuilder sb = new StringBuilder();
             sb.Append(dt.Year.ToString());
@@ -189,6 +197,27 @@ namespace AutoDownloadFile
             return sb.ToString();
         }
 
+        /// <summary>
+        /// Moves the normal tasks to the new day, where they wait again, then reloads.
+        /// </summary>
+        internal void MoveToNewDay()
+        {
+            foreach (LoadDownTask task in ManageTasks.Tasks)
+            {
+                if (task.FileType == TaskType.normal)
+                {
+                    // The time of day of each stored time is placed on today, and the task
+                    // waits again.
+                    task.TimeBegin = DateTime.Today.Add(System.Convert.ToDateTime(task.TimeBegin).TimeOfDay).ToString();
+                    task.VideoTimeBegin = DateTime.Today.Add(System.Convert.ToDateTime(task.VideoTimeBegin).TimeOfDay).ToString();
+                    task.VideoTimeEnd = DateTime.Today.Add(System.Convert.ToDateTime(task.VideoTimeEnd).TimeOfDay).ToString();
+                    task.TaskState = TaskState.DownloadWaiting;
+                }
+            }
+            // Reloads after the dates move, so DownloadStates are rebuilt for the new day.
+            LoadTasks();
+        }
+
         //计时器事件
         void timer_Tick(object sender, EventArgs e)
         {
@@ -196,26 +225,7 @@ namespace AutoDownloadFile
             // timer interval.
             if ((System.DateTime.Now).Hour == 0 && (System.DateTime.Now).Minute == 0 && (System.DateTime.Now).Second < 4)
             {
-                foreach (LoadDownTask task in ManageTasks.Tasks)
-                {
-                    if (task.FileType == TaskType.normal)
-                    {
-                        // Substring(9) drops the leading date part and keeps the time, which
-                        // Convert.ToDateTime then places on today; this relies on the stored
-                        // string having exactly a 9-character date prefix.
-                        string timeBegin = task.TimeBegin.Substring(9);
-                        task.TimeBegin = System.Convert.ToDateTime(timeBegin).ToString();
-
-                        string videoTimeBegin = task.VideoTimeBegin.Substring(9);
-                        task.VideoTimeBegin = System.Convert.ToDateTime(videoTimeBegin).ToString();
-
-                        string videoTimeEnd = task.VideoTimeEnd.Substring(9);
-                        task.VideoTimeEnd = System.Convert.ToDateTime(videoTimeEnd).ToString();
-                    }
-                }
-                // Reloads after the dates move, so DownloadStates get another set of entries for
-                // the new day.
-                LoadTasks();
+                MoveToNewDay();
             }
 
             foreach (LoadDownTask task in m_InitTasks)

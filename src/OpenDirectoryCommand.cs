@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using ICSharpCode.Core;
 using System.Diagnostics;
 using System.IO;
-using TORTAVIA.NetView.Module.Entity;
 
 namespace AutoDownloadFile
 {

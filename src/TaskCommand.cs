@@ -22,10 +22,11 @@ namespace AutoDownloadFile
                     // A null Tag on the selected node would throw here when reading TaskName.
                     if (MessageService.AskQuestion("是否要删除<" + task.TaskName + ">?", "询问"))
                     {
-                        // Removes the task from the stored list and from the tree; the already
-                        // queued downloads are not touched.
+                        // Removes the task from the stored list and from the tree, then selects the
+                        // root; the already queued downloads are not touched.
                         ManageTasks.Tasks.Remove(task);
-                        treeView.Nodes.Remove(taskNode);
+                        taskNode.Remove();
+                        treeView.SelectedNode = treeView.Nodes[0];
                     }
                 }
             }
