@@ -43,10 +43,7 @@ namespace AutoDownloadFile
                 SetSpecialTime();
             }
             // A copy: CameraListForm clears and refills the list it is given.
-            if (task.ListCameras != null)
-            {
-                m_SelectCameraDevices = new List<CameraDevice>(task.ListCameras);
-            }
+            m_SelectCameraDevices = new List<CameraDevice>(task.ListCameras);
             m_ToolBars = CreateToolBars();
             CameraListChange();
         }
@@ -91,13 +88,10 @@ namespace AutoDownloadFile
         public void CameraListChange()
         {
             listView1.Items.Clear();
-            if (m_SelectCameraDevices != null)
+            foreach (CameraDevice camera in m_SelectCameraDevices)
             {
-                foreach (CameraDevice camera in m_SelectCameraDevices)
-                {
-                    ListViewItem item = listView1.Items.Add(camera.Name);
-                    item.Tag = camera;
-                }
+                ListViewItem item = listView1.Items.Add(camera.Name);
+                item.Tag = camera;
             }
             // Clear() raises no selection change on Mono.
             UpdateToolBars();
@@ -152,7 +146,7 @@ namespace AutoDownloadFile
                 MessageService.ShowMessage("请输入任务名称!");
                 return false;
             }
-            if (m_SelectCameraDevices == null || m_SelectCameraDevices.Count == 0)
+            if (m_SelectCameraDevices.Count == 0)
             {
                 MessageService.ShowMessage("请添加摄像头!");
                 return false;
@@ -171,7 +165,6 @@ namespace AutoDownloadFile
         {
             if (!CheckInput())
             {
-                this.DialogResult = DialogResult.None;
                 return;
             }
             m_Task.TaskName = tbTaskName.Text.Trim();

@@ -306,17 +306,10 @@ namespace ICSharpCode.Core
         {
             foreach (ResourceManager manager in m_Managers)
             {
-                try
+                string value = manager.GetString(name);
+                if (value != null)
                 {
-                    string value = manager.GetString(name);
-                    if (value != null)
-                    {
-                        return value;
-                    }
-                }
-                catch (MissingManifestResourceException)
-                {
-                    // This manager's resources are missing: it does not have the string.
+                    return value;
                 }
             }
             return name;

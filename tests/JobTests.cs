@@ -103,7 +103,7 @@ namespace AutoDownloadFile.Tests
         {
             List<string> questions = Ui.Answer(false);
             Assert.False(ModuleManager.Instance.Logout());
-            Assert.Equal(1, questions.Count);
+            Assert.Single(questions);
         }
 
         [Fact]
@@ -132,7 +132,7 @@ namespace AutoDownloadFile.Tests
             TreeView tree = node.TreeView;
             ListView list = Ui.Find<ListView>(view, "listView1");
             tree.SelectedNode = node;
-            Assert.Equal(1, list.Items.Count);
+            Assert.Single(list.Items);
             ListViewItem row = list.Items[0];
             Assert.Equal("浏览|等待下载|摄像机1 摄像机4 |14:00:00-15:00:00", row.SubItems[0].Text + "|" + row.SubItems[1].Text + "|" + row.SubItems[2].Text + "|" + row.SubItems[3].Text);
             tree.SelectedNode = tree.Nodes[0];
@@ -205,7 +205,7 @@ namespace AutoDownloadFile.Tests
             Assert.Equal(new string[] { "省厅指挥中心", "市局平台" }, route.ToArray());
             Assert.Equal(2, form.GetListView().Items.Count);
             // Closed without OK: the task keeps its one camera.
-            Assert.Equal(1, task.ListCameras.Count);
+            Assert.Single(task.ListCameras);
         }
 
         [Fact]
@@ -219,8 +219,8 @@ namespace AutoDownloadFile.Tests
             cameras.Items[0].Selected = true;
             Assert.True(delete.Enabled);
             delete.PerformClick();
-            Assert.Equal(1, cameras.Items.Count);
-            Assert.Equal(1, form.SelectCameraDevices.Count);
+            Assert.Single(cameras.Items);
+            Assert.Single(form.SelectCameraDevices);
             form.Close();
         }
 
@@ -275,7 +275,7 @@ namespace AutoDownloadFile.Tests
             view.UpdateLeftToolBar();
             List<string> messages = Ui.Answer(true);
             Ui.Button(view, "删除").PerformClick();
-            Assert.Equal(1, messages.Count);
+            Assert.Single(messages);
             foreach (TreeNode child in tree.Nodes[0].Nodes)
             {
                 Assert.NotSame(task, child.Tag);
