@@ -46,8 +46,9 @@ namespace AutoDownloadFile
             listView1.SmallImageList = TORTAVIA.ZalneDex.Utility.ImageListHelper.ImageList16X16;
 
             // Every 500 ms the tool bars are re-evaluated so button enabled states follow the
-            // current selection and task states; the timer is never stopped or disposed here.
-            Timer timer = new Timer();
+            // current selection and task states; the timer is disposed with the view's components.
+            components = new System.ComponentModel.Container();
+            Timer timer = new Timer(components);
             timer.Interval = 500;
             timer.Tick += new EventHandler(timer1_Tick);
             timer.Enabled = true;

@@ -176,13 +176,16 @@ namespace AutoDownloadFile
                         FillSubItemTreeNode(tn, o);
                     }
                 }
-                // EndUpdate is skipped if an exception is thrown, and the error is only logged, so
-                // the dialog can open with a partly filled tree.
-                tv.EndUpdate();
             }
             catch (Exception ex)
             {
+                // The dialog then opens with a partly filled tree, so the error is shown as well.
                 LoggingService.Error("FillFileSearchDeviceTree:" + ex.Message);
+                MessageService.ShowError(ex.Message);
+            }
+            finally
+            {
+                tv.EndUpdate();
             }
         }
         /// <summary>
@@ -238,13 +241,19 @@ namespace AutoDownloadFile
         }
 
         /// <summary>
-        /// Rebuilds the shared list in place; a list given through SelectCameras is cleared and
-        /// refilled, so the caller's list reflects the new choice.
+        /// Rebuilds the shared list in place, so the caller's list reflects the new choice; a
+        /// chosen camera with no node in the tree, such as one under a route not opened, stays.
         /// </summary>
         private List<CameraDevice> GetSelectedTreeNodeList(TreeView m_TreeView)
         {
             IList<TreeNode> NodeList = m_TreeView.GetAllNodes();
-            m_SelectCameras.Clear();
+            foreach (TreeNode tn in NodeList)
+            {
+                if (tn.Tag is CameraDevice)
+                {
+                    m_SelectCameras.Remove(tn.Tag as CameraDevice);
+                }
+            }
             foreach (TreeNode tn in NodeList)
             {
                 if (tn.Checked && tn.Tag is CameraDevice)
@@ -268,9 +277,8 @@ namespace AutoDownloadFile
             {
                 components.Dispose();
             }
-            base.Dispose(disposing);
-            // Runs after base.Dispose has already released the handle.
             this.Visible=false;      
+            base.Dispose(disposing);
         }
 
     }

@@ -14,9 +14,8 @@ namespace AutoDownloadFile
                 TreeView treeView = taskExplore.GetTreeView();
                 if (treeView != null)
                 {
-                    // SelectedNode may be null when nothing is selected, and this line would then
-                    // throw.
-                    if (treeView.SelectedNode.Tag is LoadDownTask)
+                    // SelectedNode is null when nothing is selected.
+                    if (treeView.SelectedNode != null && treeView.SelectedNode.Tag is LoadDownTask)
                     {
                         return true;
                     }
@@ -55,7 +54,7 @@ namespace AutoDownloadFile
                 TreeView treeView = taskExplore.GetTreeView();
                 if (treeView != null)
                 {
-                    if (treeView.SelectedNode.Tag is LoadDownTask)
+                    if (treeView.SelectedNode != null && treeView.SelectedNode.Tag is LoadDownTask)
                     {
                         LoadDownTask task = treeView.SelectedNode.Tag as LoadDownTask;
                         //将任务下载任务正在下载的时候不能对任务进行属性的调整

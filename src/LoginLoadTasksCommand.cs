@@ -22,16 +22,19 @@ namespace AutoDownloadFile
         }
 
         private IList<LoadDownTask> m_InitTasks;
+        private System.Windows.Forms.Timer m_Timer;
+        private DateTime m_Today;
 
         public override void Run()
         {
             LoadTasks();
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-            // The 4000 ms tick is why every time match below allows a window of under 4 seconds,
-            // so each target second falls in exactly one tick.
-            timer.Interval = 4000;
-            timer.Tick += new System.EventHandler(timer_Tick);
-            timer.Start();
+            m_Today = DateTime.Today;
+            m_Timer = new System.Windows.Forms.Timer();
+            // The 4000 ms tick is why the start time match below allows a window of under 4
+            // seconds, so each target second falls in exactly one tick.
+            m_Timer.Interval = 4000;
+            m_Timer.Tick += new System.EventHandler(timer_Tick);
+            m_Timer.Start();
 
             ModuleManager.Instance.Logouting += new System.EventHandler<TORTAVIA.NetView.Module.LogoutingEventArgs>(Instance_Logouting);
             ModuleManager.Instance.Logouted += new System.EventHandler<System.EventArgs>(Instance_Logouted);
@@ -39,10 +42,11 @@ namespace AutoDownloadFile
 
         private void Instance_Logouted(object sender, System.EventArgs e)
         {
-            // Both handlers are detached after logout so a later Run does not add a second pair of
-            // prompts.
+            // Both handlers are detached and the timer is released after logout, so a later Run
+            // does not add a second pair of prompts or a second timer.
             ModuleManager.Instance.Logouting -= Instance_Logouting;
             ModuleManager.Instance.Logouted -= Instance_Logouted;
+            m_Timer.Dispose();
         }
 
         private void Instance_Logouting(object sender, TORTAVIA.NetView.Module.LogoutingEventArgs e)
@@ -221,10 +225,10 @@ namespace AutoDownloadFile
         //计时器事件
         void timer_Tick(object sender, EventArgs e)
         {
-            // Runs once per day, in the first tick after midnight; the 4-second window matches the
-            // timer interval.
-            if ((System.DateTime.Now).Hour == 0 && (System.DateTime.Now).Minute == 0 && (System.DateTime.Now).Second < 4)
+            // Runs once per day, in the first tick after midnight.
+            if (DateTime.Today != m_Today)
             {
+                m_Today = DateTime.Today;
                 MoveToNewDay();
             }
 

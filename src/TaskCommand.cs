@@ -19,8 +19,8 @@ namespace AutoDownloadFile
                 {
                     TreeNode taskNode = treeView.SelectedNode;
                     LoadDownTask task = taskNode.Tag as LoadDownTask;
-                    // A null Tag on the selected node would throw here when reading TaskName.
-                    if (MessageService.AskQuestion("是否要删除<" + task.TaskName + ">?", "询问"))
+                    // The root and other nodes without a task ask nothing and delete nothing.
+                    if (task != null && MessageService.AskQuestion("是否要删除<" + task.TaskName + ">?", "询问"))
                     {
                         // Removes the task from the stored list and from the tree, then selects the
                         // root; the already queued downloads are not touched.
@@ -47,11 +47,9 @@ namespace AutoDownloadFile
                     TreeNode treeNode = treeView.SelectedNode;
                     //获得当前选择的树节点
                     LoadDownTask task = treeNode.Tag as LoadDownTask;
-                    // Name is read before the null check on task, so a node without a task throws
-                    // here.
-                    string taskName = task.TaskName;//保存了原来任务的名字
                     if (task != null)
                     {
+                        string taskName = task.TaskName;//保存了原来任务的名字
                         DownloadTaskForm taskForm = new DownloadTaskForm(task);
                         if (taskForm.ShowDialog() == DialogResult.OK)
                         {

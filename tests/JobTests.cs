@@ -99,11 +99,26 @@ namespace AutoDownloadFile.Tests
         }
 
         [Fact]
-        public void Logout_with_tasks_waiting_asks_and_no_cancels_it()
+        public void Logout_with_tasks_waiting_asks_and_no_cancels_it_and_yes_stops_the_tasks()
         {
             List<string> questions = Ui.Answer(false);
             Assert.False(ModuleManager.Instance.Logout());
             Assert.Single(questions);
+            LoadDownTask task = Ui.NewTask("登出后", TaskType.special, DateTime.Now.AddSeconds(1));
+            ManageTasks.Tasks.Add(task);
+            try
+            {
+                Ui.Answer(true);
+                Assert.True(ModuleManager.Instance.Logout());
+                // Logged out, no timer starts the task when its time comes.
+                Assert.False(Ui.WaitFor(delegate { return task.TaskState != TaskState.DownloadWaiting; }, 5));
+            }
+            finally
+            {
+                ManageTasks.Tasks.Remove(task);
+                ModuleManager.Instance.Login();
+                m_Program.LoginCommand.Run();
+            }
         }
 
         [Fact]
@@ -197,13 +212,23 @@ namespace AutoDownloadFile.Tests
                 Ui.Find<Button>(dialog, "btOK").PerformClick();
             });
             Ui.Button(form, "添加摄像头").PerformClick();
-            form.Close();
             Assert.True(preChecked);
             Assert.Contains("城东分局", shown);
             Assert.DoesNotContain("城北分局", shown);
             Assert.DoesNotContain("摄像机2", shown);
             Assert.Equal(new string[] { "省厅指挥中心", "市局平台" }, route.ToArray());
             Assert.Equal(2, form.GetListView().Items.Count);
+            // A chosen camera under a route that is not opened again stays chosen.
+            CameraDevice routeCamera = new CameraDevice();
+            routeCamera.ID = "C6";
+            form.SelectCameraDevices.Add(routeCamera);
+            Ui.WhenShown<CameraListForm>(delegate(CameraListForm dialog)
+            {
+                Ui.Find<Button>(dialog, "btOK").PerformClick();
+            });
+            Ui.Button(form, "添加摄像头").PerformClick();
+            Assert.Equal(3, form.GetListView().Items.Count);
+            form.Close();
             // Closed without OK: the task keeps its one camera.
             Assert.Single(task.ListCameras);
         }
@@ -338,6 +363,19 @@ namespace AutoDownloadFile.Tests
             Assert.False(edit.Enabled);
             Assert.True(delete.Enabled);
             task.TaskState = TaskState.Downloaded;
+            // With no node or the root selected, the conditions are off and the commands do nothing.
+            node.TreeView.SelectedNode = null;
+            view.UpdateLeftToolBar();
+            Assert.False(edit.Enabled || delete.Enabled);
+            node.TreeView.SelectedNode = node.TreeView.Nodes[0];
+            List<string> messages = Ui.Answer(true);
+            AbstractMenuCommand[] commands = new AbstractMenuCommand[] { new EditTaskCommand(), new DeleteTaskCommand() };
+            foreach (AbstractMenuCommand command in commands)
+            {
+                command.Owner = Ui.Find<TaskExplore>(view, "TaskExplore");
+                command.Run();
+            }
+            Assert.Empty(messages);
         }
     }
 }
