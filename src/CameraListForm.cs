@@ -63,12 +63,6 @@ namespace AutoDownloadFile
             // Unhooked while CheckChild sets child boxes, because each of those changes would
             // otherwise raise AfterCheck again and recurse.
             treeView1.AfterCheck -= new TreeViewEventHandler(treeView1_AfterCheck);
-            //程序判断出来的是Child结点
-            if (e.Node.Tag is CameraDevice && e.Node.Checked)
-            {
-                List<SubItem> List = new List<SubItem>();
-                List.Add((CameraDevice)(e.Node.Tag as CameraDevice));
-            }
             CheckChild(e.Node, e.Node.Checked);
             treeView1.AfterCheck += new TreeViewEventHandler(treeView1_AfterCheck);
         }
@@ -133,11 +127,6 @@ namespace AutoDownloadFile
             foreach (TreeNode TN in Node.Nodes)
             {
                 TN.Checked = Checked;
-                if (TN.Tag is CameraDevice && TN.Checked)
-                {
-                    List<SubItem> List = new List<SubItem>();
-                    List.Add((CameraDevice)(TN.Tag as CameraDevice));
-                }
                 CheckChild(TN, Checked);
             }
         }

@@ -58,7 +58,7 @@ namespace AutoDownloadFile
                 int downloadingTaskNum = GetDownloadingTaskNum();
                 if (downloadingTaskNum > 0)
                 {
-                    bool result = MessageService.AskQuestion(string.Format((ResourceService.GetString("TORTAVIA.NetView.Zxvnms.AutoDownload.Quit.QueryDownloading")), downloadingTaskNum));
+                    bool result = MessageService.AskQuestion(string.Format(ResourceService.GetString("TORTAVIA.NetView.Zxvnms.AutoDownload.Quit.QueryDownloading"), downloadingTaskNum));
                     // Tells the host that a question was already shown to the user.
                     e.BeenPopuped = true;
                     if (result)
@@ -77,7 +77,7 @@ namespace AutoDownloadFile
                 int waitingTaskNum = GetWaitingTaskNum();
                 if (waitingTaskNum > 0)
                 {
-                    bool result = MessageService.AskQuestion(string.Format((ResourceService.GetString("TORTAVIA.NetView.Zxvnms.AutoDownload.Quit.QueryWaiting")), waitingTaskNum));
+                    bool result = MessageService.AskQuestion(string.Format(ResourceService.GetString("TORTAVIA.NetView.Zxvnms.AutoDownload.Quit.QueryWaiting"), waitingTaskNum));
                     e.BeenPopuped = true;
                     if (result)
                     {

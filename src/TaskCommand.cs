@@ -11,7 +11,7 @@ namespace AutoDownloadFile
     {
         protected override void InternalRun()
         {
-            if ((base.Owner is TaskExplore))
+            if (base.Owner is TaskExplore)
             {
                 TaskExplore taskExplore = base.Owner as TaskExplore;
                 TreeView treeView = taskExplore.GetTreeView();

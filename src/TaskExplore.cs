@@ -123,22 +123,18 @@ namespace AutoDownloadFile
             {
                 case TaskState.DownloadWaiting:
                     node.ImageIndex = 0;
-                    state = TaskState.DownloadWaiting;
                     node.SelectedImageIndex = 0;
                     break;
                 case TaskState.Downloading:
                     node.ImageIndex = 1;
-                    state = TaskState.Downloading;
                     node.SelectedImageIndex = 1;
                     break;
                 case TaskState.Downloaded:
                     node.ImageIndex = 2;
-                    state = TaskState.Downloaded;
                     node.SelectedImageIndex = 2;
                     break;
                 case TaskState.DownloadOutdate:
                     node.ImageIndex = 3;
-                    state = TaskState.DownloadOutdate;
                     node.SelectedImageIndex = 3;
                     break;
                 default:
@@ -155,8 +151,6 @@ namespace AutoDownloadFile
 
         private void treeView_DoubleClick(object sender, EventArgs e)
         {
-            TreeNode root = treeView1.Nodes[0];
-            TreeNode selectnode = treeView1.SelectedNode;
         }
 
         private void treeView_AfterSelect(object sender, TreeViewEventArgs e)
