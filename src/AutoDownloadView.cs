@@ -238,8 +238,8 @@ namespace AutoDownloadFile
         {
             // Assumes one selected row; SelectedItems[0] throws if the double-click lands with
             // nothing selected.
-            ListViewItem ListView1 = listView1.SelectedItems[0];
-            LoadDownTask task = ListView1.Tag as LoadDownTask; 
+            ListViewItem listItem = listView1.SelectedItems[0];
+            LoadDownTask task = listItem.Tag as LoadDownTask; 
             if (task != null)
             {
                 DownloadTaskForm form = new DownloadTaskForm(task);
@@ -255,8 +255,8 @@ namespace AutoDownloadFile
                         }
                     }
                     //编辑更新列表项
-                    AutoDownloadView autoDownloadForm = DownloadViewContent.Instance.GetView();
-                    autoDownloadForm.UpdateListView(task);
+                    AutoDownloadView view = DownloadViewContent.Instance.GetView();
+                    view.UpdateListView(task);
                 }
             }
         }

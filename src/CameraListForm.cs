@@ -196,22 +196,22 @@ namespace AutoDownloadFile
             ICollection<EncoderDevice> encoders = o.Items.GetItems<EncoderDevice>();
             foreach (EncoderDevice e in encoders)
             {
-                TreeNode hs = tn.Nodes.Add(e.Name);
-                hs.Tag = e;
-                hs.ImageIndex = ImageListHelper.GetImageIndex16X16(e.GetType());
-                hs.SelectedImageIndex = hs.ImageIndex;
-                ICollection<MasterRelation> genes = e.Children.GetItems<MasterRelation>();
-                foreach (MasterRelation g in genes)
+                TreeNode encoderNode = tn.Nodes.Add(e.Name);
+                encoderNode.Tag = e;
+                encoderNode.ImageIndex = ImageListHelper.GetImageIndex16X16(e.GetType());
+                encoderNode.SelectedImageIndex = encoderNode.ImageIndex;
+                ICollection<MasterRelation> relations = e.Children.GetItems<MasterRelation>();
+                foreach (MasterRelation relation in relations)
                 {
-                    Device d = g.ChildDevice;
+                    Device d = relation.ChildDevice;
                     // Only cameras with query permission are listed, so a camera without it can
                     // never be chosen.
                     if (d is CameraDevice && (d as CameraDevice).Permission[Permission.Query])
                     {
-                        TreeNode td = hs.Nodes.Add(d.Name);
-                        td.Tag = d;
-                        td.ImageIndex = ImageListHelper.GetImageIndex16X16(d.GetType());
-                        td.SelectedImageIndex = td.ImageIndex;
+                        TreeNode cameraNode = encoderNode.Nodes.Add(d.Name);
+                        cameraNode.Tag = d;
+                        cameraNode.ImageIndex = ImageListHelper.GetImageIndex16X16(d.GetType());
+                        cameraNode.SelectedImageIndex = cameraNode.ImageIndex;
                     }
                 }
             }
@@ -233,9 +233,9 @@ namespace AutoDownloadFile
         /// Rebuilds the shared list in place, so the caller's list reflects the new choice; a
         /// chosen camera with no node in the tree, such as one under a route not opened, stays.
         /// </summary>
-        private List<CameraDevice> GetSelectedTreeNodeList(TreeView m_TreeView)
+        private List<CameraDevice> GetSelectedTreeNodeList(TreeView treeView)
         {
-            IList<TreeNode> NodeList = m_TreeView.GetAllNodes();
+            IList<TreeNode> NodeList = treeView.GetAllNodes();
             foreach (TreeNode tn in NodeList)
             {
                 if (tn.Tag is CameraDevice)

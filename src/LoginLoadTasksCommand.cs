@@ -251,16 +251,16 @@ namespace AutoDownloadFile
                 }
                 if (task.TaskState == TaskState.Downloading)
                 {
-                    int temp = 0;
+                    int successCount = 0;
                     // The task becomes Downloaded only once every entry in DownloadStates reports
                     // Success; an empty list never changes it.
                     for (int i = 0; i < task.DownloadStates.Count; i++)
                     {
                         if (task.DownloadStates[i].DownLoadingState == DownLoadingState.Success)
                         {
-                            temp++;
+                            successCount++;
                         }
-                        if (temp == task.DownloadStates.Count && task.DownloadStates[i].DownLoadingState == DownLoadingState.Success)
+                        if (successCount == task.DownloadStates.Count && task.DownloadStates[i].DownLoadingState == DownLoadingState.Success)
                         {
                             task.TaskState = TaskState.Downloaded;
                         }

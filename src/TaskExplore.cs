@@ -86,8 +86,8 @@ namespace AutoDownloadFile
             {
                 if (node.Tag is LoadDownTask)
                 {
-                    LoadDownTask temp = node.Tag as LoadDownTask;
-                    if (temp == task)
+                    LoadDownTask nodeTask = node.Tag as LoadDownTask;
+                    if (nodeTask == task)
                     {
                         // Uses the state carried in the event rather than re-reading
                         // task.TaskState.
@@ -211,8 +211,8 @@ namespace AutoDownloadFile
                         selectnode.Text = edittaskform.Task.TaskName;
                     }
                     selectnode.Tag = edittaskform.Task;
-					AutoDownloadView autoDownloadForm = DownloadViewContent.Instance.GetView();
-                    autoDownloadForm.UpdateListView(edittaskform.Task);
+					AutoDownloadView view = DownloadViewContent.Instance.GetView();
+                    view.UpdateListView(edittaskform.Task);
                 }
             }
         }
